@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LevelPart : MonoBehaviour {
+	
+	void Start() {
+	}
+	
+	void Update() {
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PauseMusic : MonoBehaviour {
+	
+	void OnClick() {
+		AudioController.PlayMusic("Theme");
+	}
+}

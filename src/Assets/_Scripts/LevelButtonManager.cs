@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class LevelButtonManager : MonoBehaviour {
+
+
+	void Start () {
+	
+	}
+
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

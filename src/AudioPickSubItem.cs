@@ -1,0 +1,10 @@
+public enum AudioPickSubItemMode
+{
+	Disabled,
+	Random,
+	RandomNotSameTwice,
+	Sequence,
+	SequenceWithRandomStart,
+	AllSimultaneously,
+	TwoSimultaneously
+}

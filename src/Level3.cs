@@ -1,0 +1,87 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class Level3 : PipeLevel
+{
+	
+	public Level3 ()
+	{
+	}
+	
+	public override void initPipe(){
+		levelNumber = 3;
+		pipePieces = new PipePiece[4];
+		
+		Vector3[] vs = new Vector3[100*32 + 10];
+		Vector3[] vsPerfectWide = new Vector3[98];
+		Vector3[] vsPerfectWide2 = new Vector3[73];
+		Vector3[] vsSafe = new Vector3[2];
+		Vector3[] vsSafe2 = new Vector3[2];
+		for(int i = 0; i < vs.Length; i++){
+			vs[i] = pointFromZ(i / 8f);
+		}
+		centerPoints = new PolyLine3D(vs);
+		endT = centerPoints.totalLength;
+		
+		for(int i = 3; i < vsPerfectWide.Length+3; i++){
+			vsPerfectWide[i-3] = vs[i * 16];
+		}
+		for(int i = 2; i < vsPerfectWide2.Length+2; i++){
+			vsPerfectWide2[i-2] = vs[50*32+i * 16];
+		}
+
+		for(int i = 0; i < vsSafe.Length; i++){
+			vsSafe[i] = vs[(100+i) * 16];
+			vsSafe2[i] = vs[(100+1+i) * 16];
+		}
+
+		pipePieces[0] = makePipePiece(vsPerfectWide, 
+				PipeShape.phantomMark2(),
+				materials[0], 0, centerPoints.lengthFromPointToPoint(0,1599), Vector3.zero);
+		pipePieces[1] = makePipePiece(vsPerfectWide2, 
+				PipeShape.phantomMark2(),
+				materials[1], centerPoints.lengthFromPointToPoint(0,1599), centerPoints.lengthFromPointToPoint(0,3199), Vector3.zero);
+		pipePieces[2] = makePipePiece(vsSafe, 
+				PipeShape.phantomMark2(),
+				materials[2], 0, centerPoints.lengthFromPointToPoint(0,3199), Vector3.zero);
+		pipePieces[3] = makePipePiece(vsSafe2, 
+				PipeShape.phantomMark2(),
+				materials[3], 0, centerPoints.lengthFromPointToPoint(0,3199), Vector3.zero);
+		
+		pipePieces[0].transform.parent = this.levelParts[0].transform;
+		pipePieces[1].transform.parent = this.levelParts[1].transform;
+		
+		
+		checkPointsT = new float[1];
+		checkPointsT[0] = centerPoints.lengthFromPointToPoint(0,1599);
+	}
+	
+	public override Vector3 pointFromZ(float z){
+		// autobahn
+		if(z < 50){
+			return new Vector3(0, 0, z);
+		}
+		if(z < 100){
+			return new Vector3(0, 0.5f * sineWave(z, 25, Mathf.PI / 2) - 0.5f, z);
+		}
+		if(z < 150){
+			return new Vector3(0, 0, z);
+		}
+		if(z < 200){
+			return new Vector3(0.5f * sineWave(z, 25, Mathf.PI / 2) - 0.5f, 0, z);
+		}
+		if(z < 250){
+			return new Vector3(0, 0, z);
+		}
+		if(z < 325){
+			return new Vector3(0, 0.5f * sineWave(z, 25, Mathf.PI / 2) - 0.5f, z);
+		}
+		return new Vector3(0, 0, z);
+	}
+	
+	public override void initHits(){
+		
+		allPossibleCollisions = GetComponentsInChildren<MotherOfAllCollisions>(true);
+
+	}
+};

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class IngameMusic : MonoBehaviour {
+	
+	
+	void OnClick()
+	{
+		AudioController.PlayMusic("ingame");
+	}
+	
+}
