@@ -45,7 +45,7 @@ public class LevelIntroTextController : MonoBehaviour {
 		StartCoroutine(TextAnimation());
 	}
 
-	void OnDisabe()
+	void OnDisable()
 	{
 		StopAllCoroutines();
 	}
@@ -88,7 +88,7 @@ public class LevelIntroTextController : MonoBehaviour {
 					if (currentText >= textTranforms.Length) {
 						PipeTimer.gameState = PipeTimer.GameState.TapToStart;
 						panelManager.TransitionTo(null);
-						yield return false;
+						yield break;
 					}
 					yield return new WaitForSeconds(0.5f);
 					textTranforms[currentText].gameObject.active = true;

@@ -292,6 +292,11 @@ public class PipeRiderShip : MonoBehaviour {
 					turningRotation = 0;
 					iceShake = true;
 				}
+				if((hitType == 1 || hitType == 2) && PipeTimer.puHintsShown<1 && level.levelNumber==1 && PlayerPrefs.GetInt("Level2Unlocked")==0)
+				{	
+					++PipeTimer.puHintsShown;
+					EventDispatcher.SendEvent ("GAMEPLAY_SHOWPOWERUPHINT");
+				}
 			} else {
 				int zoneType;
 				if (level.inZone(t, rot, out zoneType)) {

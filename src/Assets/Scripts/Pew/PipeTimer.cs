@@ -9,7 +9,9 @@ public class PipeTimer : MonoBehaviour {
 		Paused, 
 		LevelCompleted,
 		LevelFailed,
-		LevelIntro
+		LevelIntro,
+		PreIntro,
+		PreGame
 	}
 		
 	public static GameState gameState = GameState.LevelIntro;

@@ -142,6 +142,7 @@ public class PipeRiderInputControl : MonoBehaviour {
                 {
                     if (touch.position.y <  9 *Screen.height/10f)
                     { 		
+                        EventDispatcher.SendEvent("GAMEPLAY_SHOOTPRESS", touch.position);
                         return true;
                     }
                 }
@@ -164,12 +165,14 @@ public class PipeRiderInputControl : MonoBehaviour {
                 if (touch.phase == TouchPhase.Began 
                 && touch.fingerId != virtualJoystickFingerId)
                 {
+                    EventDispatcher.SendEvent("GAMEPLAY_SHOOTPRESS", touch.position);
                     return true;
                 }
                 else if (touch.phase == TouchPhase.Ended
                 && dt < tapTreshold
                 && stepX <= 24)
                 {
+                    EventDispatcher.SendEvent("GAMEPLAY_SHOOTPRESS", touch.position);
                     return true;
                 }
             }
@@ -177,6 +180,7 @@ public class PipeRiderInputControl : MonoBehaviour {
             && dt < tapTreshold
             && stepX <= 24)
             {
+                EventDispatcher.SendEvent("GAMEPLAY_SHOOTPRESS", touch.position);
                 return true;
             }
         }
