@@ -362,7 +362,7 @@ public static class Scenes
 			for (int i = 0; i < points.Length; i++) points[i] = level.pointFromZ(i / 8f);
 			level.centerPoints = new PolyLine3D(points);
 			Place(level, level.ice90, 40, 0, 90, MotherOfAllCollisions.CollisionType.Ice);
-			Place(level, obstacle, 60, 180, 90, MotherOfAllCollisions.CollisionType.PipeObstacle);
+			Place(level, obstacle, 60, 0, 90, MotherOfAllCollisions.CollisionType.PipeObstacle);
 			Place(level, level.speedUp, 80, 0, 60, MotherOfAllCollisions.CollisionType.SpeedUp);
 			Place(level, level.moreTime, 100, 0, 60, MotherOfAllCollisions.CollisionType.MoreTime);
 			Zone(level, MotherOfAllZones.ZoneType.SpeedUp, 120);
@@ -448,11 +448,13 @@ public static class Scenes
 		ship.onTimeFab = Prefab("TimeParticles");
 		GameObject shot = Prefab("QBProj");
 		shot.tag = "Projectile";
-		shot.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 1);
+		BoxCollider shotBox = shot.AddComponent<BoxCollider>();
+		shotBox.center = new Vector3(0, -0.7f, 0);
+		shotBox.size = new Vector3(0.3f, 0.3f, 1);
 		ship.QBProj = shot.AddComponent<Projectile>();
 		ship.speedTurnAffection = Curve(0, 1, 1, 1);
 		ship.turnRottaValues = new RotationValues {
-			turnPower = 400, speedOfDoCurve = 4, speedOfStopCurve = 4,
+			turnPower = 1200, speedOfDoCurve = 4, speedOfStopCurve = 4,
 			turnDoCurve = Curve(0, 0.2f, 1, 1), turnStopCurve = Curve(0, 0, 1, 1) };
 		ship.maxRotSpeed = 180;
 		ship.keyBoardControlFactor = 0.05f;

@@ -72,7 +72,13 @@ static class Game
 		Until(() => PipeTimer.gameState == PipeTimer.GameState.TapToStart);
 		Player.Tap(new Vector2(400, 240));
 		Assert.True(Until(() => PipeTimer.gameState == PipeTimer.GameState.Game));
+		Engine.Frame();
 		return ship;
+	}
+
+	public static string ServerList()
+	{
+		using (System.Net.Http.HttpClient client = new System.Net.Http.HttpClient()) return client.GetStringAsync(ServerUrl + "list").Result;
 	}
 
 	public static List<string> Rows()
