@@ -424,6 +424,7 @@ public static class Scenes
 		zone.arcLengthAngle = 120;
 		zone.stepsZFactor = 0.2f;
 		zone.zoneGraphic = Prefab("ZoneGraphic");
+		zone.startProjSystem = Prefab("ZoneStartParticles");
 		zone.zoneAngleDebug = Prefab("ZoneAngle");
 	}
 

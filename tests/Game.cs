@@ -25,9 +25,11 @@ static class Game
 		Server.Start();
 	}
 
-	public static void Start(string scene)
+	public static void Start(string scene, bool editMode = false)
 	{
 		Engine.Reset();
+		Application.isEditor = editMode;
+		Application.isPlaying = !editMode;
 		Scenes.Register(
 			Tuple.Create<string, Action>("Level1Super", () => Scenes.Level<Level1Super>()),
 			Tuple.Create<string, Action>("LevelTest", () => Scenes.Level<LevelTest>()));
@@ -41,6 +43,7 @@ static class Game
 		Log.Clear();
 		Application.RegisterLogCallback((text, stackTrace, type) => Log.Add(type + ": " + text));
 		DataManager.Instance.serverUrl = ServerUrl;
+		Localization.instance.currentLanguage = "English";
 		Application.LoadLevel(scene);
 		Engine.Frame();
 	}

@@ -1,17 +1,39 @@
 // Plain stand-in for the Prime31 Facebook plug-in and the sign-in and posting service behind it.
-// Logging in opens a session; a post made with a session is kept for the host to read and answered with
-// no error; without a session the answer is an error.
+// As the plug-in, it answers on a later frame through its manager object. Logging in opens a session;
+// a post made with a session is kept for the host to read and answered with no error; without one the
+// answer is an error.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class FacebookManager
+public class FacebookManager : MonoBehaviour
 {
 	public static event Action loginSucceededEvent;
+
+	static FacebookManager instance;
+	static readonly List<Action> answers = new List<Action>();
+
+	// The service's answer, delivered on the next frame.
+	internal static void Answer(Action answer)
+	{
+		if (instance == null) {
+			GameObject go = new GameObject("FacebookManager");
+			DontDestroyOnLoad(go);
+			instance = go.AddComponent<FacebookManager>();
+		}
+		answers.Add(answer);
+	}
 
 	internal static void LoginSucceeded()
 	{
 		if (loginSucceededEvent != null) loginSucceededEvent();
+	}
+
+	void Update()
+	{
+		Action[] due = answers.ToArray();
+		answers.Clear();
+		foreach (Action answer in due) answer();
 	}
 }
 
@@ -25,8 +47,10 @@ public static class FacebookAndroid
 
 	public static void loginWithRequestedPermissions(string[] permissions)
 	{
-		session = true;
-		FacebookManager.LoginSucceeded();
+		FacebookManager.Answer(() => {
+			session = true;
+			FacebookManager.LoginSucceeded();
+		});
 	}
 }
 
@@ -47,12 +71,15 @@ public class Facebook
 
 	void Post(string post, Action<string, object> completionHandler)
 	{
-		if (!FacebookAndroid.session) {
-			completionHandler("no open session", null);
-			return;
-		}
-		posts.Add(post);
-		completionHandler(null, post);
+		bool withSession = FacebookAndroid.session;
+		FacebookManager.Answer(() => {
+			if (!withSession) {
+				completionHandler("no open session", null);
+				return;
+			}
+			posts.Add(post);
+			completionHandler(null, post);
+		});
 	}
 }
 
