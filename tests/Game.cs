@@ -38,6 +38,8 @@ static class Game
 			EventDispatcher.AddHandler(waiting, none);
 			EventDispatcher.RemoveHandler(waiting, none);
 		}
+		PipeTimer.puHintsShown = 0;
+		PipeTimer.firstRun = true;
 		AudioController.playing.Clear();
 		AudioController.played.Clear();
 		Log.Clear();

@@ -194,16 +194,16 @@ namespace UnityEngine
 		public Vector3 size = Vector3.one;
 		public Vector3 center;
 
+		Vector3 worldCenter, extents;
+
 		// The world boxes, taken as axis-aligned around their turned corners, overlap.
 		internal bool Overlaps(BoxCollider other)
 		{
-			Vector3 ca, ea, cb, eb;
-			WorldBox(out ca, out ea);
-			other.WorldBox(out cb, out eb);
+			Vector3 ca = worldCenter, ea = extents, cb = other.worldCenter, eb = other.extents;
 			return Math.Abs(ca.x - cb.x) < ea.x + eb.x && Math.Abs(ca.y - cb.y) < ea.y + eb.y && Math.Abs(ca.z - cb.z) < ea.z + eb.z;
 		}
 
-		void WorldBox(out Vector3 worldCenter, out Vector3 extents)
+		internal void UpdateWorldBox()
 		{
 			worldCenter = transform.TransformPoint(center);
 			Vector3 h = Vector3.Scale(size / 2, transform.lossyScale);

@@ -246,6 +246,7 @@ namespace UnityEngine
 					foreach (Component c in go.components)
 						if (c is BoxCollider && ((BoxCollider)c).enabled) boxes.Add((BoxCollider)c);
 			HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>>();
+			foreach (BoxCollider box in boxes) box.UpdateWorldBox();
 			for (int i = 0; i < boxes.Count; i++)
 				for (int j = i + 1; j < boxes.Count; j++) {
 					BoxCollider a = boxes[i], b = boxes[j];
