@@ -86,7 +86,7 @@ public static class Program
 		if (state == PipeTimer.GameState.Game && (int)PipeTimer.timeUsed / 5 != reportedSecond) {
 			reportedSecond = (int)PipeTimer.timeUsed / 5;
 			PipeRiderShip ship = UnityEngine.Object.FindObjectOfType<PipeRiderShip>();
-			Console.WriteLine("riding: time used " + Format(PipeTimer.timeUsed) + ", left " + Format(PipeTimer.timeLeft) + ", at " + ship.progressPercent() + "% of the pipe, speed " + ship.currentCombinedSpeed.ToString("F1"));
+			Console.WriteLine("riding: time used " + Format(PipeTimer.timeUsed) + ", left " + Format(PipeTimer.timeLeft) + ", at " + ship.progressPercent() + "% of the pipe, " + ship.rot.ToString("F0") + "° around it, speed " + ship.currentCombinedSpeed.ToString("F1"));
 		}
 	}
 

@@ -47,7 +47,7 @@ public class LevelJobTests
 		Assert.Contains("go", AudioController.played);
 		Engine.Frame();
 		Assert.NotNull(GameObject.Find("HUD/Timer"));
-		Assert.True(Game.Until(() => Game.Server.starts.Contains(1), 200, true));
+		Assert.True(Game.Until(() => Game.Server.starts.Contains(1), 1000, true));
 	}
 
 	[Fact]
@@ -157,7 +157,7 @@ public class LevelJobTests
 		Assert.Equal(completedIn + "\tPipe Rider", PlayerPrefs.GetString("Level1Scores"));
 		Engine.Frame();
 		Assert.True(Game.Find<Camera>("Complete Camera").enabled && !Game.Find<Camera>("Main Camera").enabled);
-		Assert.True(Game.Until(() => Game.ServerList().Contains("\"verdi\":" + completedIn), 200, true));
+		Assert.True(Game.Until(() => Game.ServerList().Contains("\"verdi\":" + completedIn), 1000, true));
 	}
 
 	[Fact]

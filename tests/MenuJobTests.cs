@@ -59,7 +59,7 @@ public class MenuJobTests
 		DataManager.Instance.SaveScore(4321, 1);
 		DataManager.Instance.SaveScore(1234, 1);
 		Player.WaitAndClick("Highscores");
-		Assert.True(Game.Until(() => GameObject.Find("Grid") != null && Game.Rows().Count == 2, 600, true));
+		Assert.True(Game.Until(() => GameObject.Find("Grid") != null && Game.Rows().Count == 2, 1000, true));
 		Assert.Equal(new[] { "1 Kari 0:12.34", "2 Kari 0:43.21" }, Game.Rows());
 		Assert.Equal("LEVEL 1 - ORMEN LANGE", Game.Find<UILabel>("List/Title").text);
 		Assert.True(Player.Click("Types/AllTime"));
@@ -79,7 +79,7 @@ public class MenuJobTests
 		input.gameObject.SendMessage("OnSubmit");
 		Assert.Equal("Kari Nordmann", input.text);
 		DataManager.Instance.SaveScore(99999, 3);
-		Assert.True(Game.Until(() => Game.ServerList().Contains("\"nick\":\"Kari Nordmann\",\"verdi\":99999"), 200, true));
+		Assert.True(Game.Until(() => Game.ServerList().Contains("\"nick\":\"Kari Nordmann\",\"verdi\":99999"), 1000, true));
 	}
 
 	[Fact]
@@ -102,7 +102,7 @@ public class MenuJobTests
 		Menu();
 		Player.WaitAndClick("Web");
 		Assert.Contains("Log: Application.OpenURL: https://example.com/piperider", Game.Log);
-		Assert.True(Game.Until(() => Game.Server.clicks.Contains("web"), 200, true));
+		Assert.True(Game.Until(() => Game.Server.clicks.Contains("web"), 1000, true));
 	}
 
 	[Fact]

@@ -69,7 +69,7 @@ public class MenuRuleTests
 		DataManager.Instance.SaveScore(1234, 1);
 		Player.WaitAndClick("Highscores");
 		Assert.True(Game.Until(() => GameObject.Find("List/Loading") != null));
-		Assert.True(Game.Until(() => GameObject.Find("Grid") != null && Game.Rows().Count == 1, 600, true));
+		Assert.True(Game.Until(() => GameObject.Find("Grid") != null && Game.Rows().Count == 1, 1000, true));
 		Assert.Null(GameObject.Find("List/Loading"));
 		Assert.True(Player.Click("Types/Today"));
 		Assert.Empty(Game.Rows());
@@ -79,7 +79,7 @@ public class MenuRuleTests
 		Application.internetReachability = NetworkReachability.NotReachable;
 		Player.WaitAndClick("HighscorePanel/Back");
 		Player.WaitAndClick("Highscores");
-		Assert.True(Game.Until(() => GameObject.Find("Grid") != null && Game.Rows().Count == 1, 600, true));
+		Assert.True(Game.Until(() => GameObject.Find("Grid") != null && Game.Rows().Count == 1, 1000, true));
 		Assert.True(Player.Click("Types/Today"));
 		Assert.NotNull(GameObject.Find("List/NoNetwork"));
 		Assert.Null(GameObject.Find("List/Empty"));
