@@ -70,7 +70,7 @@ public static class Program
 	static void Report(string eventName, object param)
 	{
 		if (eventName == "GAMEPLAY_CHECKPOINT") Console.WriteLine("checkpoint: time left " + Format(PipeTimer.timeLeft));
-		else if (eventName == "GAMEPLAY_LEVELCOMPLETE") Console.WriteLine("level completed in " + Format((uint)param / 100f));
+		else if (eventName == "GAMEPLAY_LEVELCOMPLETE") Console.WriteLine("level completed in " + Hundredths((uint)param));
 		else Console.WriteLine("level failed: time ran out after " + Format(PipeTimer.timeUsed));
 	}
 
@@ -103,8 +103,14 @@ public static class Program
 		}
 	}
 
+	// m:ss.cc, as the game shows times
 	static string Format(float seconds)
 	{
-		return TimeSpan.FromSeconds(Math.Max(0, seconds)).ToString(@"m\:ss\.ff");
+		return Hundredths((uint)Mathf.FloorToInt(Math.Max(0, seconds) * 100));
+	}
+
+	static string Hundredths(uint time)
+	{
+		return time / 6000 + ":" + (time % 6000 / 100).ToString("D2") + "." + (time % 100).ToString("D2");
 	}
 }

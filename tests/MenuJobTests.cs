@@ -66,6 +66,9 @@ public class MenuJobTests
 		Assert.Contains(Game.Rows(), row => row.EndsWith(" Kari 0:12.34"));
 		Assert.True(Player.Click("Levels/Level2"));
 		Assert.Equal("LEVEL 2 - STOREGGA", Game.Find<UILabel>("List/Title").text);
+		Assert.True(Player.Click("Refresh"));
+		Assert.NotNull(GameObject.Find("List/Loading"));
+		Assert.True(Game.Until(() => GameObject.Find("List/Loading") == null, 1000, true));
 	}
 
 	[Fact]
