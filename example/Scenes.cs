@@ -7,8 +7,7 @@ using UnityEngine;
 
 public static class Scenes
 {
-	public static readonly string[] BuildOrder = { "meny", "Level1", "Level2", "Level3", "Level4", "Level5", "HUD" };
-
+	// The build order: meny, Level1 .. Level5, HUD; then any other scenes the host adds.
 	public static void Register(params Tuple<string, Action>[] extra)
 	{
 		List<Tuple<string, Action>> scenes = new List<Tuple<string, Action>> {
@@ -32,7 +31,7 @@ public static class Scenes
 
 	// ---- building blocks ----
 
-	public static GameObject Make(string name, Transform parent)
+	static GameObject Make(string name, Transform parent)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent;
@@ -120,7 +119,7 @@ public static class Scenes
 
 	// ---- the menu ----
 
-	public static void Menu()
+	static void Menu()
 	{
 		Add<AudioScene>("Audio", null);
 		Add<FPS>("FPS", null);
@@ -262,7 +261,7 @@ public static class Scenes
 
 	// ---- the HUD, loaded additively by each level ----
 
-	public static void Hud()
+	static void Hud()
 	{
 		Camera camera;
 		PanelManager manager = Panels("HUD Root", out camera);
