@@ -1,6 +1,6 @@
 // Plays Pipe Rider as its host would: loads the menu and runs frames, and plays as a player would
-// (language, name, instructions, level 1, riding to the end, highscores), printing a line for each thing
-// that happens. Start the highscore server stand-in first; its address is the first argument.
+// (language, name, instructions, level 1, riding to the end, sharing the time, on to level 2, highscores),
+// printing a line for each thing that happens. Start the highscore server stand-in first; its address is the first argument.
 using System;
 using UnityEngine;
 
@@ -54,6 +54,14 @@ public static class Program
 		Player.RunUntil(() => false, 60);
 		Console.WriteLine("score saved on this device: " + PlayerPrefs.GetString("Level1Scores").Replace("\t", " ").Replace("\n", ", "));
 
+		Player.WaitAndClick("LevelCompletePanel/Share");
+		UILabel shareText = GameObject.Find("Share/Label").GetComponent<UILabel>();
+		Player.RunUntil(() => shareText.text == Localization.instance.Get("shareButtonSuccess"), 60);
+		Console.WriteLine("shared: " + Facebook.instance.posts[Facebook.instance.posts.Count - 1] + "; the button says: " + shareText.text);
+		Player.WaitAndClick("LevelCompletePanel/Next");
+		Player.RunUntil(() => GameObject.Find("LevelText") != null, 600);
+		Console.WriteLine("level text: " + GameObject.Find("LevelText").GetComponent<UILabel>().text);
+
 		Player.Key(KeyCode.Escape);
 		Player.WaitAndClick("Highscores");
 		Player.RunUntil(() => GameObject.Find("Grid") != null && GameObject.Find("Grid").GetComponentsInChildren<ListItemController>().Length > 0, 600, true);
@@ -63,7 +71,6 @@ public static class Program
 		Player.RunUntil(() => false, 10);
 		foreach (ListItemController row in GameObject.Find("Grid").GetComponentsInChildren<ListItemController>())
 			Console.WriteLine("highscore today: " + row.rankLabel.text + ". " + row.nameLabel.text + " " + row.timeLabel.text);
-		Console.WriteLine("final time: " + Format(PipeTimer.timeUsed));
 		return 0;
 	}
 

@@ -308,12 +308,18 @@ public static class Scenes
 		pause.GetComponent<PauseButtonController>().panel = Panel("PausePanel", manager, resume, ToMenu(loading));
 		pause.GetComponent<PauseButtonController>().panel.gameObject.AddComponent<PausePanelController>();
 		Panel("GameOverPanel", manager, Retry(loading), ToMenu(loading)).gameObject.AddComponent<GameOverPanelController>();
-		// Nothing in the game's scripts opens this one.
 		NextLevelButton nextLevel = Button<NextLevelButton>("Next", null);
 		nextLevel.loadingPanel = loading;
+		Panel("LevelCompletePanel", manager, nextLevel.gameObject, Share(), Retry(loading), ToMenu(loading)).gameObject.AddComponent<LevelCompletePanelController>();
+		Panel("GameCompletePanel", manager, Share(), Retry(loading), ToMenu(loading)).gameObject
+			.AddComponent<LevelCompletePanelController>().completeEvent = "GAMEPLAY_GAMECOMPLETE";
+	}
+
+	static GameObject Share()
+	{
 		ShareButtonController share = Button<ShareButtonController>("Share", null);
 		Label("Label", share.transform, "");
-		Panel("LevelCompletePanel", manager, nextLevel.gameObject, share.gameObject, Retry(loading), ToMenu(loading));
+		return share.gameObject;
 	}
 
 	static GameObject Retry(PanelTransition loading)
@@ -460,7 +466,7 @@ public static class Scenes
 		ship.keyBoardControlFactor = 0.05f;
 		ship.turningRotationPower = 1;
 		ship.treshHoldWhereYouTurn = 0.001f;
-		ship.speedZoneSpeedEffect = 4;
+		ship.speedZoneSpeedEffect = 40;
 		ship.slowZoneSpeedEffect = 6;
 		ship.slowZoneSpeedEffectMin = 2;
 		return ship;

@@ -115,11 +115,13 @@ public class LevelJobTests
 	[Fact]
 	public void Zones()
 	{
-		PipeRiderShip ship = Game.Ride("Level2", 30);
+		PipeRiderShip ship = Game.Ride("Level2");
+		Assert.True(Game.Until(() => ship.t > 115));
+		float before = ship.currentCombinedSpeed;
 		Assert.True(Game.Until(() => ship.t > 125));
-		Assert.True(ship.speedZoneParticleSystem.enableEmission && AudioController.IsPlaying("speedZone"));
-		Assert.True(Game.Until(() => ship.t > 155));
-		Assert.True(ship.slowZoneParticleSystem.enableEmission && AudioController.IsPlaying("brakeZone"));
+		Assert.True(ship.currentCombinedSpeed > before && ship.speedZoneParticleSystem.enableEmission && AudioController.IsPlaying("speedZone"));
+		Assert.True(Game.Until(() => ship.t > 160));
+		Assert.True(ship.currentCombinedSpeed < before && ship.slowZoneParticleSystem.enableEmission && AudioController.IsPlaying("brakeZone"));
 		Assert.True(Game.Until(() => ship.t > 172));
 		Assert.False(AudioController.IsPlaying("brakeZone") || ship.slowZoneParticleSystem.enableEmission);
 	}
@@ -158,28 +160,31 @@ public class LevelJobTests
 		Engine.Frame();
 		Assert.True(Game.Find<Camera>("Complete Camera").enabled && !Game.Find<Camera>("Main Camera").enabled);
 		Assert.True(Game.Until(() => Game.ServerList().Contains("\"verdi\":" + completedIn), 1000, true));
+		Assert.True(Game.Until(() => Player.CanTouch(GameObject.Find("LevelCompletePanel/Next")), 200));
 	}
 
 	[Fact]
 	public void PauseAndResume()
 	{
 		Game.Ride("Level1");
-		Assert.True(Player.Click("Pause"));
+		Engine.ApplicationPause(true);
+		Engine.ApplicationPause(false);
 		Assert.Equal(PipeTimer.GameState.Paused, PipeTimer.gameState);
 		Assert.Equal("Theme", AudioController.music);
 		Player.WaitAndClick("PausePanel/Resume");
 		Assert.Equal(PipeTimer.GameState.CountDown, PipeTimer.gameState);
 		Assert.True(Game.Until(() => PipeTimer.gameState == PipeTimer.GameState.Game, 120));
 		Assert.Equal("ingame", AudioController.music);
+		Player.WaitAndClick("Pause");
+		Assert.Equal(PipeTimer.GameState.Paused, PipeTimer.gameState);
 	}
 
 	[Fact]
 	public void LoadingLevels()
 	{
-		Game.Start("Level1");
-		Player.Tap(new Vector2(100, 100));
-		PanelManager.Instance.TransitionTo(Game.Under<NextLevelButton>("HUD Root").transform.parent.GetComponent<PanelTransition>());
-		Player.WaitAndClick("Next");
+		Game.Ride("Level1", 40);
+		Assert.True(Game.Until(() => Player.CanTouch(GameObject.Find("LevelCompletePanel/Next"))));
+		Player.Click("LevelCompletePanel/Next");
 		Engine.Frames(20);
 		Assert.Equal("Level1", Application.loadedLevelName);
 		Assert.True(Game.Until(() => Application.loadedLevelName == "Level2", 200));

@@ -150,6 +150,10 @@ public class LevelRuleTests
 	[Fact]
 	public void CountdownPauseAndResume()
 	{
+		Game.Start("Level1");
+		Engine.ApplicationPause(true);
+		Engine.ApplicationPause(false);
+		Assert.Equal(PipeTimer.GameState.LevelIntro, PipeTimer.gameState);
 		Game.Ride("Level1");
 		Assert.Equal(2, AudioController.played.Count(s => s == "readyset"));
 		Player.Key(KeyCode.Escape);
@@ -160,14 +164,7 @@ public class LevelRuleTests
 		Player.Click("PausePanel/Resume");
 		Assert.True(Game.Until(() => PipeTimer.gameState == PipeTimer.GameState.Game, 120));
 
-		Engine.ApplicationPause(false);
-		Assert.Equal(PipeTimer.GameState.Game, PipeTimer.gameState);
-		Engine.ApplicationPause(true);
-		Engine.ApplicationPause(false);
-		Assert.Equal(PipeTimer.GameState.Paused, PipeTimer.gameState);
-		Assert.Equal("Theme", AudioController.music);
-		Assert.True(Game.Until(() => Player.CanTouch(GameObject.Find("PausePanel/Resume")), 120));
-
+		Player.Key(KeyCode.Escape);
 		Player.Key(KeyCode.Escape);
 		Engine.Frame();
 		Assert.Equal("meny", Application.loadedLevelName);
@@ -194,5 +191,8 @@ public class LevelRuleTests
 		Assert.True(Game.Until(() => PipeTimer.gameState == PipeTimer.GameState.LevelCompleted, 3000));
 		Assert.Equal((uint)Mathf.FloorToInt(PipeTimer.timeUsed * 100), completed);
 		Assert.Equal(0, PlayerPrefs.GetInt("Level6Unlocked"));
+		Assert.True(Game.Until(() => Player.CanTouch(GameObject.Find("GameCompletePanel/Share")), 200));
+		Assert.Null(GameObject.Find("Next"));
+		Assert.Null(GameObject.Find("LevelCompletePanel/Share"));
 	}
 }

@@ -88,15 +88,13 @@ public class MenuJobTests
 	[Fact]
 	public void ShareAScore()
 	{
-		Game.Start("Level1");
-		Engine.Frames(3);
-		PipeTimer.timeUsed = 72.5f;
-		PanelManager.Instance.TransitionTo(GameObject.Find("LevelCompletePanel").GetComponent<PanelTransition>());
-		Assert.True(Game.Until(() => Player.CanTouch(GameObject.Find("Share"))));
+		Game.Ride("Level1", 40);
+		Assert.True(Game.Until(() => Player.CanTouch(GameObject.Find("LevelCompletePanel/Share"))));
 		Assert.Equal("Share your time", Game.Find<UILabel>("Share/Label").text);
 		Player.Click("Share");
 		Assert.True(Game.Until(() => Game.Find<UILabel>("Share/Label").text == "Time shared!", 10));
-		Assert.Equal("I rode LEVEL 1 - ORMEN LANGE in Pipe Rider in 1:12.50! https://example.com/piperider (Pipe Rider)", Facebook.instance.posts.Last());
+		string time = Game.Under<TimerController>("HUD Root").timerLabel.text;
+		Assert.Equal("I rode LEVEL 1 - ORMEN LANGE in Pipe Rider in " + time + "! https://example.com/piperider (Pipe Rider)", Facebook.instance.posts.Last());
 	}
 
 	[Fact]

@@ -158,12 +158,13 @@ namespace UnityEngine
 					if (c is MonoBehaviour) UpdateState((MonoBehaviour)c);
 		}
 
-		// Awake at the first activation, OnEnable/OnDisable on every change; deactivation ends coroutines.
+		// Awake at the first activation, with OnApplicationPause(false) after it as the engine sends;
+		// OnEnable/OnDisable on every change; deactivation ends coroutines.
 		internal static void UpdateState(MonoBehaviour b)
 		{
 			if (suspended > 0 || b.destroyed) return;
 			if (!b.gameObject.activeInHierarchy) StopCoroutines(b);
-			else if (!b.awoken) { b.awoken = true; Message(b, "Awake", null); }
+			else if (!b.awoken) { b.awoken = true; Message(b, "Awake", null); Message(b, "OnApplicationPause", false); }
 			bool live = b.enabled && b.gameObject.activeInHierarchy && !b.destroyed;
 			if (live != b.live) {
 				b.live = live;
