@@ -2,22 +2,6 @@ using UnityEngine;
 
 public class LevelCompletePanelController : MonoBehaviour {
 	public string completeEvent = "GAMEPLAY_LEVELCOMPLETE";
-	PanelManager panelManager;
-	void Awake()
-	{
-		Transform searchTransform = transform.parent;
-		while (true) {
-			if (searchTransform.parent == null) {
-				Debug.LogWarning ("Warning! PanelButton " + transform.name + " was unbable to find a panel manager.");
-				break;
-			} 
-			panelManager = searchTransform.GetComponent<PanelManager> ();
-			if (panelManager != null) {
-				break; 
-			} 
-			searchTransform = searchTransform.parent;
-		}
-	}
 
 	void OnEnable()
 	{
@@ -31,7 +15,7 @@ public class LevelCompletePanelController : MonoBehaviour {
 
 	void HandleEvent(string eventName, object param)
 	{
-		panelManager.TransitionTo(gameObject.GetComponent<PanelTransition>());
+		PanelManager.Instance.TransitionTo(gameObject.GetComponent<PanelTransition>());
 	}
 
 }
