@@ -392,6 +392,7 @@ public static class Scenes
 		follow.fogColorPipe = new Color(0.1f, 0.2f, 0.3f);
 		follow.fogDensityPipe = 0.05f;
 		follow.ambientColorPipe = new Color(0.4f, 0.4f, 0.5f);
+		follow.tValueForExitPipeMesh = float.MaxValue; // no scenery past the pipe's end
 		Add<PipeTimer>("PipeTimer", null).ship = ship;
 		return level;
 	}

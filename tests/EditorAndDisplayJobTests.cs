@@ -16,6 +16,9 @@ public class EditorAndDisplayJobTests
 		Engine.Frame();
 		Assert.True(Vector3.Distance(level.pointFromT(90), ice.transform.position) < 0.01f);
 		Assert.True(Vector3.Distance(level.pointFromT(200), level.checkPoints[0].transform.position) < 0.01f);
+		level.checkPoints[0].arcLengthAngle = 180;
+		Engine.Frames(2);
+		Assert.Equal(0f, level.checkPoints[0].rot);
 
 		MotherOfAllZones zone = level.GetComponentsInChildren<MotherOfAllZones>()[0];
 		zone.makeDuringEditMode = true;
@@ -36,7 +39,7 @@ public class EditorAndDisplayJobTests
 		Engine.Frame();
 		SpeedUp[] items = editor.GetComponentsInChildren<SpeedUp>();
 		Assert.Equal(new[] { 10f, 20f, 30f }, items.Select(i => i.t));
-		Assert.Equal(new[] { 0f, 20f, 40f }, items.Select(i => i.rot));
+		Assert.Equal(new[] { 0f, -120f, 120f }, items.Select(i => i.rot));
 		Assert.Empty(editor.GetComponentsInChildren<MoreTime>());
 		Assert.True(Vector3.Distance(level.pointFromT(20), items[1].transform.position) < 0.01f);
 

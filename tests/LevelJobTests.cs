@@ -54,6 +54,8 @@ public class LevelJobTests
 	public void Riding()
 	{
 		PipeRiderShip ship = Game.Ride("Level1", 6);
+		PipeRiderCamera follow = Game.Find<PipeRiderCamera>("Main Camera");
+		follow.DeactivateWhenCamEnterPipeMesh = new[] { new GameObject("Outside") };
 		Engine.Frames(90);
 		Assert.Equal(ship.maxSpeed, ship.currentCombinedSpeed);
 		Assert.True(Vector3.Distance(ship.transform.position, Level().pointFromT(ship.t)) < 0.01f);
@@ -63,6 +65,11 @@ public class LevelJobTests
 		Assert.False(Level().pipePieces[1].renderer.enabled);
 		Assert.Matches(@"^0:0\d\.\d\d$", Game.Find<UILabel>("Timer").text);
 		Assert.True(Game.Find<Transform>("Point").localPosition.x > 17);
+		Assert.False(follow.DeactivateWhenCamEnterPipeMesh[0].activeInHierarchy);
+		follow.tValueForExitPipeMesh = ship.t + 1;
+		follow.fogDensityEnd = 0.01f;
+		Engine.Frames(30);
+		Assert.Equal(0.01f, RenderSettings.fogDensity);
 	}
 
 	[Fact]
@@ -71,6 +78,10 @@ public class LevelJobTests
 		PipeRiderShip ship = Game.Ride("Level2");
 		Player.Swipe(new Vector2(300, 200), 20, 5);
 		Assert.True(ship.rot > 0);
+		Engine.Frames(10);
+		float turned = ship.rot;
+		Engine.Frames(10);
+		Assert.Equal(turned, ship.rot);
 		ship.virtualJoystick = false;
 		for (int i = 0; i < 15; i++) Player.Touch(new Vector2(100, 50), TouchPhase.Stationary);
 		Assert.True(ship.rot < 0);

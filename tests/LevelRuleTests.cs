@@ -52,6 +52,9 @@ public class LevelRuleTests
 		Assert.False(level.inZone(145, 0, out type));
 		Assert.True(level.inZone(160, -40, out type));
 		Assert.Equal(0, type);
+		level.GetComponentsInChildren<MotherOfAllZones>(true)[0].rot = 180;
+		Assert.True(level.inZone(130, 170, out type) && level.inZone(130, -170, out type));
+		Assert.False(level.inZone(130, 0, out type));
 	}
 
 	[Fact]
@@ -69,7 +72,8 @@ public class LevelRuleTests
 		item.rot = 30;
 		item.arcLengthAngle = 180;
 		item.placeAndRotate();
-		Assert.Equal(-60f, item.rot);
+		Assert.Equal(30f, item.rot);
+		Assert.Equal(-60f, item.arcStartRot);
 		Assert.Equal(120f, item.arcEndRot);
 	}
 

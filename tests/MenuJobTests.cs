@@ -34,6 +34,10 @@ public class MenuJobTests
 		Game.Start("meny");
 		Assert.True(Game.Until(() => Player.CanTouch(GameObject.Find("Play"))));
 		Assert.Null(GameObject.Find("Norsk"));
+		Game.Under<InstructionContinueController>("UI Root").snapPanelController = null;
+		Player.Click("Play");
+		Player.WaitAndClick("Continue");
+		Assert.True(Game.Until(() => Player.CanTouch(GameObject.Find("LevelSelectPanel/Level1"))));
 	}
 
 	[Fact]
@@ -91,6 +95,15 @@ public class MenuJobTests
 		Game.Ride("Level1", 40);
 		Assert.True(Game.Until(() => Player.CanTouch(GameObject.Find("LevelCompletePanel/Share"))));
 		Assert.Equal("Share your time", Game.Find<UILabel>("Share/Label").text);
+		GameObject share = GameObject.Find("LevelCompletePanel/Share");
+		Application.internetReachability = NetworkReachability.NotReachable;
+		share.SetActiveRecursively(false);
+		share.SetActiveRecursively(true);
+		Assert.False(Player.CanTouch(share));
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		share.SetActiveRecursively(false);
+		share.SetActiveRecursively(true);
+		Assert.True(Player.CanTouch(share));
 		Player.Click("Share");
 		Assert.True(Game.Until(() => Game.Find<UILabel>("Share/Label").text == "Time shared!", 10));
 		string time = Game.Under<TimerController>("HUD Root").timerLabel.text;

@@ -57,10 +57,10 @@ public class MotherOfAllCollisions : MonoBehaviour {
 			transform.Rotate(Vector3.forward, rot);
 			
 			if (arcLengthAngle == 180f) {
-				rot = rot - 90f;
-				rot = normalizePlusMinus180(rot);
-				arcStartRot = rot;
-				arcEndRot = arcLengthAngle + rot;
+				float arcRot = rot - 90f;
+				arcRot = normalizePlusMinus180(arcRot);
+				arcStartRot = arcRot;
+				arcEndRot = arcLengthAngle + arcRot;
 				arcEndRot = normalizePlusMinus180(arcEndRot);
 			}
 	}

@@ -57,7 +57,7 @@ public class MotherOfAllZones : MonoBehaviour {
 			float end = rot + (arcLengthAngle * 0.5f);
 			start = normalizePlusMinus180(start);
 			end = normalizePlusMinus180(end);
-			if ( hitRot >= start && hitRot <= end) {
+			if ((hitRot >= start && hitRot <= end) || (end < start && (hitRot >= start || hitRot <= end))) {
 				return true;
 			}
 		}

@@ -66,7 +66,7 @@ public class PipeItemEditor : MonoBehaviour {
 	public void rotateAlongSpline() {
 		MotherOfAllCollisions[] items = GetComponentsInChildren<MotherOfAllCollisions>();
 		if (items.Length >= 1) {
-			float dr = ((endT - startT) / (float)items.Length) * rotationAroundSplineForLayoutFactor;
+			float dr = (360f / (float)items.Length) * rotationAroundSplineForLayoutFactor;
 			float nextStartR = 0;
 			foreach (MotherOfAllCollisions i in items) {
 				i.rot = nextStartR;

@@ -26,10 +26,10 @@ public class CheckPoint : MonoBehaviour
 		transform.Rotate(Vector3.forward, rot);
 		
 		if(arcLengthAngle == 180){
-			rot -= 90;
-			rot = normalizePlusMinus180(rot);
-			arcStartRot = rot;
-			arcEndRot = arcLengthAngle + rot;
+			float arcRot = rot - 90;
+			arcRot = normalizePlusMinus180(arcRot);
+			arcStartRot = arcRot;
+			arcEndRot = arcLengthAngle + arcRot;
 			arcEndRot = normalizePlusMinus180(arcEndRot);
 		}
 	}

@@ -16,10 +16,12 @@ public class ShareButtonController : MonoBehaviour {
 	bool awaitingShareResult;
 	bool scoreShared;
 	int sharingAnim;
+	Vector3 oldColSize;
 	
 	void Awake ()
 	{
 		buttonText = gameObject.GetComponentInChildren<UILabel>();
+		oldColSize = gameObject.GetComponent<BoxCollider>().size;
 		
 		shareTimeString = Localization.instance.Get("shareButtonNormal");
 		shareTimeSharingString = Localization.instance.Get("shareButtonSharing");
@@ -55,6 +57,7 @@ public class ShareButtonController : MonoBehaviour {
 		{	
 			foreach(Transform child in transform)
 				child.gameObject.active = true;
+			gameObject.GetComponent<BoxCollider>().size = oldColSize;
 			
 			StartCoroutine(SlideIn());
 		}

@@ -91,13 +91,15 @@ public class PipeRiderShip : MonoBehaviour {
 			currRotSpeed = 0;
 		}
 		
-		turnRottaValues.currTurnT += Time.deltaTime * turnRottaValues.speedOfDoCurve;
-		turnRottaValues.currTurnT = Mathf.Clamp(turnRottaValues.currTurnT, 0, 1);
+		if (PipeRiderInputControl.isVirtualJoystickActive()) {
+			turnRottaValues.currTurnT += Time.deltaTime * turnRottaValues.speedOfDoCurve;
+			turnRottaValues.currTurnT = Mathf.Clamp(turnRottaValues.currTurnT, 0, 1);
 		
-		float affection = calculateSpeedTurnAffectionForSpeed(currentCombinedSpeed);
+			float affection = calculateSpeedTurnAffectionForSpeed(currentCombinedSpeed);
 		
-		currRotSpeed += turnRottaValues.turnDoCurve.Evaluate(turnRottaValues.currTurnT) * turnRottaValues.turnPower * forceDirection * affection;
-		turnRottaValues.turnPowerPeak = currRotSpeed;
+			currRotSpeed += turnRottaValues.turnDoCurve.Evaluate(turnRottaValues.currTurnT) * turnRottaValues.turnPower * forceDirection * affection;
+			turnRottaValues.turnPowerPeak = currRotSpeed;
+		}
 		
 		
 		if (!PipeRiderInputControl.isVirtualJoystickActive()) {

@@ -136,10 +136,12 @@ public class PipeRiderCamera : MonoBehaviour {
 			}
          } else if(PipeTimer.gameState == PipeTimer.GameState.Game) {
 			
-			RenderSettings.fogDensity = fogDensityPipe;
-			RenderSettings.fogColor = fogColorPipe;
+			if (!activatedWhenCamExitPipeMesh) {
+				RenderSettings.fogDensity = fogDensityPipe;
+				RenderSettings.fogColor = fogColorPipe;
 			
-			RenderSettings.ambientLight = ambientColorPipe;
+				RenderSettings.ambientLight = ambientColorPipe;
+			}
 			
 			transform.position = new Vector3(transform.position.x + 2.0f * Time.deltaTime * ((cameraPos.x - transform.position.x)), transform.position.y + 2.0f * Time.deltaTime * ((cameraPos.y - transform.position.y)),  transform.position.z + 2.0f * Time.deltaTime * ((cameraPos.z - transform.position.z)));
 		} else if(PipeTimer.gameState == PipeTimer.GameState.LevelCompleted) {
@@ -158,25 +160,24 @@ public class PipeRiderCamera : MonoBehaviour {
 			introSpeed = 0.0f;
 			
 			transform.position = cameraPos;
-			
-			if(ship.t > tValueForEnteringPipeMesh && !deactivatedWhenCamEnterPipeMesh){
-				foreach(GameObject o in DeactivateWhenCamEnterPipeMesh) {
-					o.SetActiveRecursively(false);
-				}
-				deactivatedWhenCamEnterPipeMesh = true;
+		}
+		
+		if(ship.t > tValueForEnteringPipeMesh && !deactivatedWhenCamEnterPipeMesh){
+			foreach(GameObject o in DeactivateWhenCamEnterPipeMesh) {
+				o.SetActiveRecursively(false);
 			}
+			deactivatedWhenCamEnterPipeMesh = true;
+		}
+		
+		if(ship.t > tValueForExitPipeMesh && !activatedWhenCamExitPipeMesh){	
+			RenderSettings.fogColor = fogColorEnd;
+			RenderSettings.fogDensity = fogDensityEnd;
+			RenderSettings.ambientLight = ambientColorEnd;
 			
-			if(ship.t > tValueForExitPipeMesh && !activatedWhenCamExitPipeMesh){	
-				RenderSettings.fogColor = fogColorEnd;
-				RenderSettings.fogDensity = fogDensityEnd;
-				RenderSettings.ambientLight = ambientColorEnd;
-				
-				foreach(GameObject o in ActivateWhenCamExitPipeMesh) {
-					o.SetActiveRecursively(true);
-				}
-				activatedWhenCamExitPipeMesh = true;
+			foreach(GameObject o in ActivateWhenCamExitPipeMesh) {
+				o.SetActiveRecursively(true);
 			}
-			
+			activatedWhenCamExitPipeMesh = true;
 		}
 		
 		if(levelIntroCamera != null) {

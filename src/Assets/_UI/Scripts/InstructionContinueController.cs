@@ -16,7 +16,7 @@ public class InstructionContinueController : MonoBehaviour {
 	{
 		Transform searchTransform = transform.parent;
 		while (true) {
-			if (searchTransform.parent == null) {
+			if (searchTransform == null) {
 				Debug.LogWarning ("Warning! PanelButton " + transform.name + " was unbable to find a panel manager.");
 				break;
 			} 
@@ -30,7 +30,7 @@ public class InstructionContinueController : MonoBehaviour {
 
 	void OnClick ()
 	{
-		if (PlayerPrefs.GetInt(playerPrefsKey, 0) != 1 && !snapPanelController.AtFinalPanel ()) {
+		if (PlayerPrefs.GetInt(playerPrefsKey, 0) != 1 && snapPanelController != null && !snapPanelController.AtFinalPanel ()) {
 			snapPanelController.NextPanel ();
 			if (animation.isPlaying)
 			{
