@@ -28,7 +28,7 @@ public class LevelIntroTextController : MonoBehaviour {
 
 		Transform searchTransform = transform.parent;
 		while (true) {
-			if (searchTransform.parent == null) {
+			if (searchTransform == null) {
 				Debug.LogWarning ("Warning! PanelButton " + transform.name + " was unbable to find a panel manager.");
 				break;
 			} 
@@ -65,7 +65,7 @@ public class LevelIntroTextController : MonoBehaviour {
 	
 	IEnumerator TextAnimation()
 	{
-		Vector3 normalPos = transform.position;
+		Vector3 normalPos = Vector3.zero;
 		Vector3 inPos = new Vector3(normalPos.x, normalPos.y-75f, normalPos.z);
 		Vector3 outPos = new Vector3(normalPos.x, normalPos.y-75f, normalPos.z);
 

@@ -52,6 +52,6 @@ public class PolyLine3D {
 				return result;
 			}		
 		}
-		return Vector3.zero;
+		return points[pipeCount];
 	}
 }

@@ -15,7 +15,7 @@ public class PauseButtonController : MonoBehaviour {
 		Transform tempParent = transform.parent;
 		while( true )
 		{
-			if( tempParent.parent == null )
+			if( tempParent == null )
 			{
 				Debug.LogWarning( "Warning! PanelButton " + transform.name + " was unbable to find a panel manager." );
 				break;

@@ -12,7 +12,7 @@ public class PausePanelController : MonoBehaviour
 		Transform tempParent = transform.parent;
 		while( true )
 		{
-			if( tempParent.parent == null )
+			if( tempParent == null )
 			{
 				Debug.LogWarning( "Warning! PanelButton " + transform.name + " was unbable to find a panel manager." );
 				break;

@@ -74,7 +74,7 @@ public class ScoreListManager : MonoBehaviour
 		{
 			highscoreLevel = (int)param;
 			
-			if(listState != HighscoreListState.Loading)
+			if(listState != HighscoreListState.Loading && itemLists != null)
 			{
 				DisplayList();
 			}
@@ -83,7 +83,7 @@ public class ScoreListManager : MonoBehaviour
 		{
 			highscoreType = (HighscoreListType)((int)param);
 			
-			if(listState != HighscoreListState.Loading)
+			if(listState != HighscoreListState.Loading && itemLists != null)
 			{
 				DisplayList();
 			}

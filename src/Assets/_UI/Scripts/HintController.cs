@@ -115,7 +115,7 @@ public class HintController : MonoBehaviour {
 		}
 
 		Vector3 outPos = new Vector3(0f, -50f, 0f);
-		Vector3 inPos = new Vector3(0f, 50f, 0f);
+		Vector3 inPos = new Vector3(0f, 75f, 0f);
 		
 		float t = 0f;
 

@@ -11,7 +11,7 @@ public class LoadLevelButton : MonoBehaviour {
 	{
 		Transform searchTransform = transform.parent;
 		while (true) {
-			if (searchTransform.parent == null) {
+			if (searchTransform == null) {
 				Debug.LogWarning ("Warning! PanelButton " + transform.name + " was unbable to find a panel manager.");
 				break;
 			} 

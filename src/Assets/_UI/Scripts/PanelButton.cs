@@ -10,7 +10,7 @@ public class PanelButton : MonoBehaviour {
 	{
 		Transform searchTransform = transform.parent;
 		while (true) {
-			if (searchTransform.parent == null) {
+			if (searchTransform == null) {
 				Debug.LogWarning ("Warning! PanelButton " + transform.name + " was unbable to find a panel manager.");
 				break;
 			} 

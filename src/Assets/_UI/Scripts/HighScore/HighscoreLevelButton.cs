@@ -37,7 +37,7 @@ public class HighscoreLevelButton : MonoBehaviour {
 	{
 		if (isDown) {
 			EventDispatcher.SendEvent("HIGHSCORE_LEVEL_BUTTON_PRESSED", level, false);
-		} else {
+		} else if (!playing) {
 			StartCoroutine(PlayReleaseAnimation());
 		}
 	}
