@@ -99,10 +99,7 @@ public class PipeRiderShip : MonoBehaviour {
 		
 			currRotSpeed += turnRottaValues.turnDoCurve.Evaluate(turnRottaValues.currTurnT) * turnRottaValues.turnPower * forceDirection * affection;
 			turnRottaValues.turnPowerPeak = currRotSpeed;
-		}
-		
-		
-		if (!PipeRiderInputControl.isVirtualJoystickActive()) {
+		} else {
 			turnRottaValues.currTurnT -= Time.deltaTime * turnRottaValues.speedOfStopCurve;
 			
 			if (turnRottaValues.currTurnT <= 0) {
