@@ -10,7 +10,7 @@ public class IceCrush : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		lifeTime = (float)0.0;
+		lifeTime = 0f;
 	}
 	
 	// Update is called once per frame

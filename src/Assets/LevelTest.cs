@@ -32,7 +32,7 @@ public class LevelTest : PipeLevel {
 	}
 	
 	public override Vector3 pointFromZ(float z) {
-		return new Vector3(0.7f * Mathf.Sin((float)z / 5f), (0.5f * Mathf.Sin((float)z / 3f)) + (0.1f * z), z);
+		return new Vector3(0.7f * Mathf.Sin(z / 5f), (0.5f * Mathf.Sin(z / 3f)) + (0.1f * z), z);
 	}
 	
 	public override void initHits() {

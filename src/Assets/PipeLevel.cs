@@ -162,7 +162,6 @@ public class PipeLevel : MonoBehaviour {
 			for (int i = 0; i < allPossibleCollisions.Length; i++) {
 				if (allPossibleCollisions[i] != null) {
 					if (allPossibleCollisions[i].hitTestT(currentT, nextT) && allPossibleCollisions[i].hitTestRot(rot)) {
-						collisionValue = (allPossibleCollisions[i].arcEndRot + allPossibleCollisions[i].arcStartRot) / 2f - rot;
 						collisionValue = allPossibleCollisions[i].rot - rot;
 						collisionValue = collisionValue/allPossibleCollisions[i].arcLengthAngle * 0.5f;
 						collisionValue = collisionValue * 90f;

@@ -51,8 +51,6 @@ public class ProgressbarController : MonoBehaviour
 		Debug.Log( "ProgressbarController.checkpointPoscheckpointPos[0] " + checkpointPos[0] );
 		for( int i = 0; i < checkpointPos.Length; i++ )
 		{
-			float pos = checkpointPos[i];
-			
 			if( i < checkpointPos.Length - 1 )
 			{
 				GameObject backgrounbMiddle = (GameObject)Instantiate( backgrounbMiddlePrefab );

@@ -134,8 +134,7 @@ public class PipePiece : MonoBehaviour {
 		myMesh.RecalculateNormals();
 		myMesh.Optimize();
 
-		int g = LayerMask.NameToLayer("leveldesign");
-		gameObject.layer = g;
+		gameObject.layer = LayerMask.NameToLayer("leveldesign");
 	}
 	
 }

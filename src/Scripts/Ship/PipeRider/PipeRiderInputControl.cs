@@ -31,7 +31,6 @@ public class PipeRiderInputControl : MonoBehaviour {
         foreach (Touch touch in Input.touches) {
             if (!virtualJoystickActive)
             {
-                bool tapInBound = (touch.position.x < Screen.width/3 && touch.position.y < Screen.height/2);
                 if (touch.phase == TouchPhase.Began)
                 {
                     virtualJoystickFingerId = touch.fingerId;
@@ -157,7 +156,6 @@ public class PipeRiderInputControl : MonoBehaviour {
         float dt = curTime - virtualJoyStickTimeStamp;
         foreach (Touch touch in Input.touches)
         {
-            bool tapOutBound = (touch.position.x > 2f*Screen.height/3f);
             float stepX = Mathf.Abs(touch.position.x - virtualJoystickOrigoHolder.x);
 
             if( virtualJoystickActive )

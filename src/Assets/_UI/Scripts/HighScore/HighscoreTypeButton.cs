@@ -38,7 +38,7 @@ public class HighscoreTypeButton : MonoBehaviour {
 	{
 		if (eventName == "HIGHSCORE_TYPE_BUTTON_PRESSED")
 		{
-			if ((ScoreListManager.HighscoreListType)buttonType == (ScoreListManager.HighscoreListType)param)
+			if (buttonType == (ScoreListManager.HighscoreListType)param)
 			{
 				label.color = onColor;
 			}
