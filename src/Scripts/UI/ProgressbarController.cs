@@ -68,8 +68,8 @@ public class ProgressbarController : MonoBehaviour
 			mask.layer = gameObject.layer;
 		}
 		
-		backgroundRigth.localPosition = new Vector3( checkpointPos[checkpointPos.Length-1] * WIDTH+6f, 0f, 0f );
-		backgroundRigth.localScale = new Vector3( (1f-checkpointPos[checkpointPos.Length-1]) * WIDTH-6f, 18f, 1f );
+		backgroundRigth.localPosition = new Vector3( checkpointPos[checkpointPos.Length-1] * WIDTH+SPACING, 0f, 0f );
+		backgroundRigth.localScale = new Vector3( (1f-checkpointPos[checkpointPos.Length-1]) * WIDTH-SPACING, 18f, 1f );
 	}
 	
 	private void SetProgress( float progress )
