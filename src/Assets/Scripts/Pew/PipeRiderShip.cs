@@ -392,7 +392,7 @@ public class PipeRiderShip : MonoBehaviour {
 		// Set rotation
 		transform.rotation = Quaternion.LookRotation(level.pointFromT(t+0.01f)-level.pointFromT(t-0.01f), Vector3.up);
 
-		if(rot==0 & t>7 && swipeHintsShown==0 && level.levelNumber==1 && PlayerPrefs.GetInt("Level2Unlocked")==0)
+		if(rot==0 && t>7 && swipeHintsShown==0 && level.levelNumber==1 && PlayerPrefs.GetInt("Level2Unlocked")==0)
 		{	
 			++swipeHintsShown;
 			EventDispatcher.SendEvent ("GAMEPLAY_SHOWSWIPEHINT");
