@@ -19,13 +19,13 @@ public class LevelButton : MonoBehaviour {
 	public string loadLevelName;
 
 	BoxCollider inputCollider;
-	Vector3 oldColiderSize;
+	Vector3 oldColliderSize;
 	bool playing = false;
 	
 	void Awake()
 	{
 		inputCollider = gameObject.GetComponent<BoxCollider>();
-		oldColiderSize = inputCollider.size;
+		oldColliderSize = inputCollider.size;
 	}
 
 	void OnEnable()
@@ -59,7 +59,7 @@ public class LevelButton : MonoBehaviour {
 			buttonNumber.color = new Color32 (255, 255, 255, 0);
 			buttonText.color = new Color32 (163, 216, 0, 128);
 		} else {
-			inputCollider.size = oldColiderSize;
+			inputCollider.size = oldColliderSize;
 			buttonSprite.spriteName = onSprite;
 			buttonSprite.MakePixelPerfect();
 			lockSprite.color = new Color32 (255, 255, 255, 0);

@@ -9,7 +9,7 @@ public class LevelIntroTextController : MonoBehaviour {
 	float animationMoveTime = 0.5f;
 	float animationStayTimePerChar = 0.07f;
 
-	Transform[] textTranforms;
+	Transform[] textTransforms;
 	int currentText;
 
 	bool moveIn = true;
@@ -21,8 +21,8 @@ public class LevelIntroTextController : MonoBehaviour {
 		List<Transform> tempList = new List<Transform>();
 		tempList.AddRange(gameObject.GetComponentsInChildren<Transform>());
 		tempList.Remove(transform);
-		textTranforms = tempList.ToArray();
-		foreach (Transform textTransform in textTranforms) {
+		textTransforms = tempList.ToArray();
+		foreach (Transform textTransform in textTransforms) {
 			textTransform.gameObject.active = false;
 		}
 
@@ -71,36 +71,36 @@ public class LevelIntroTextController : MonoBehaviour {
 
 		float time = 0f;
 		yield return new WaitForSeconds(0.5f);
-		textTranforms[currentText].gameObject.active = true;
+		textTransforms[currentText].gameObject.active = true;
 		while(true) 
 		{
 			if (time > animationMoveTime) {
 				time = 0f;
 				if (moveIn) { // move out
 					moveIn = false;
-					int stringLength = textTranforms[currentText].GetComponent<UILabel>().text.Replace(" ", string.Empty).Length;
+					int stringLength = textTransforms[currentText].GetComponent<UILabel>().text.Replace(" ", string.Empty).Length;
 					yield return new WaitForSeconds(animationStayTimePerChar*stringLength);
 					
 				} else { // move in
 					moveIn = true;
-					textTranforms[currentText].gameObject.active = false;
+					textTransforms[currentText].gameObject.active = false;
 					currentText++;
-					if (currentText >= textTranforms.Length) {
+					if (currentText >= textTransforms.Length) {
 						PipeTimer.gameState = PipeTimer.GameState.TapToStart;
 						panelManager.TransitionTo(null);
 						yield break;
 					}
 					yield return new WaitForSeconds(0.5f);
-					textTranforms[currentText].gameObject.active = true;
+					textTransforms[currentText].gameObject.active = true;
 				}
 			}
 			
 			if (moveIn) {
 				float lerp = inCurve.Evaluate(Mathf.InverseLerp(0f, animationMoveTime, time));
-				textTranforms[currentText].localPosition = VectorEx.Vector3LerpUnclamped(inPos, normalPos, lerp);
+				textTransforms[currentText].localPosition = VectorEx.Vector3LerpUnclamped(inPos, normalPos, lerp);
 			} else {
 				float lerp = outCurve.Evaluate(Mathf.InverseLerp(0f, animationMoveTime, time));
-				textTranforms[currentText].localPosition = VectorEx.Vector3LerpUnclamped(normalPos, outPos, lerp);
+				textTransforms[currentText].localPosition = VectorEx.Vector3LerpUnclamped(normalPos, outPos, lerp);
 			}
 			
 			yield return null;

@@ -53,10 +53,10 @@ public class ProgressbarController : MonoBehaviour
 		{
 			if( i < checkpointPos.Length - 1 )
 			{
-				GameObject backgrounbMiddle = (GameObject)Instantiate( backgrounbMiddlePrefab );
-				backgrounbMiddle.transform.parent = transform;
-				backgrounbMiddle.transform.localPosition = new Vector3( checkpointPos[i] * WIDTH + SPACING, 0f, 0f );
-				backgrounbMiddle.transform.localScale = new Vector3( (checkpointPos[i+1] - checkpointPos[i]) * WIDTH - SPACING, 18f, 1f );
+				GameObject backgroundMiddle = (GameObject)Instantiate( backgrounbMiddlePrefab );
+				backgroundMiddle.transform.parent = transform;
+				backgroundMiddle.transform.localPosition = new Vector3( checkpointPos[i] * WIDTH + SPACING, 0f, 0f );
+				backgroundMiddle.transform.localScale = new Vector3( (checkpointPos[i+1] - checkpointPos[i]) * WIDTH - SPACING, 18f, 1f );
 			}
 			
 			GameObject mask = CreateQuad();

@@ -50,11 +50,11 @@ public class ReadySetGoController : MonoBehaviour
 	{
 		if( eventName == "GAMEPLAY_READYSETGO" )
 		{
-			StartCoroutine( ReadySetGoCorutine() );
+			StartCoroutine( ReadySetGoCoroutine() );
 		}
 	}
 	
-	IEnumerator ReadySetGoCorutine()
+	IEnumerator ReadySetGoCoroutine()
 	{
 		animation.Play();
 		yield return null;

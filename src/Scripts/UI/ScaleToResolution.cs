@@ -7,17 +7,17 @@ public class ScaleToResolution : MonoBehaviour {
 	
     void Awake () {
 		Vector3 lowerLeft = guiCamera.ScreenToWorldPoint( new Vector3( 0, 0, depth ) );
-		Vector3 lowerRigth = guiCamera.ScreenToWorldPoint( new Vector3( Screen.width, 0, depth ) );
+		Vector3 lowerRight = guiCamera.ScreenToWorldPoint( new Vector3( Screen.width, 0, depth ) );
 		Vector3 upperLeft = guiCamera.ScreenToWorldPoint( new Vector3( 0, Screen.height, depth ) );
 		
-		float widht = Vector3.Distance( lowerLeft, lowerRigth );
+		float width = Vector3.Distance( lowerLeft, lowerRight );
 		float height = Vector3.Distance( lowerLeft, upperLeft );
 		
 		
 		//Annihilate scaling set up my UIRoot
-		widht /= transform.parent.lossyScale.x;
+		width /= transform.parent.lossyScale.x;
 		height /= transform.parent.lossyScale.y;
 		
-		transform.localScale = new Vector3( widht, height, 1 );
+		transform.localScale = new Vector3( width, height, 1 );
     }
 }

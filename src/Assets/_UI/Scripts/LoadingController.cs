@@ -39,12 +39,12 @@ public class LoadingController : MonoBehaviour {
 		yield return async;
 	}
 
-	IEnumerator LoadLevelCoroutine (int leveIndex)
+	IEnumerator LoadLevelCoroutine (int levelIndex)
 	{
 		while (!transitionDone) {
 			yield return null;
 		}
-		AsyncOperation async = Application.LoadLevelAsync(leveIndex);
+		AsyncOperation async = Application.LoadLevelAsync(levelIndex);
 		yield return async;
 	}
 }
